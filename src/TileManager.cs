@@ -1,0 +1,125 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// One instance per buildable tile. isMenuActive is static, so only one tile's buy menu can be open
+/// across all tiles.
+/// </summary>
+public class TileManager : MonoBehaviour
+{
+    [Header("Refrence")]
+    [SerializeField] private SpriteRenderer sr;
+    [SerializeField] private Color hover;
+    [SerializeField] private GameObject BuyMenu;
+    [SerializeField] private Color denied;
+    public Button buyFButton;
+    public Button buySButton;
+    [SerializeField] public Button CancelButton;
+
+    private GameObject tower;
+    private GameObject sniper;
+    private Color startC;
+    private int TurretType;
+    /// <summary>
+    /// Shared by all tiles; every path that closes the buy menu must reset it, or clicks on every
+    /// tile are ignored.
+    /// </summary>
+    private static bool isMenuActive = false;
+
+    private void Start()
+    {
+        startC = sr.color;
+
+        BuyMenu.SetActive(false);
+
+        buyFButton.onClick.AddListener(OnBuyFiftyClicked);
+        buySButton.onClick.AddListener(OnBuySniperClicked);
+        CancelButton.onClick.AddListener(OnCancelClicked);
+
+
+    }
+
+
+    private void OnMouseEnter()
+    {
+        sr.color = hover;
+    }
+
+    private void OnMouseExit()
+    {
+        sr.color = startC;
+    }
+
+    private void OnCancelClicked()
+    {
+        isMenuActive = false;
+        BuyMenu.SetActive(false);
+    }
+
+    private void OnMouseDown()
+    {
+        if(isMenuActive == true)
+        {
+            return;
+        }
+       // A tile holds at most one turret; once built, clicking opens the upgrade menu for that
+       // turret type instead.
+       if(tower != null)
+        {
+            UpgradeScript.main.UpgradeMenu(TurretType);
+            return;
+        }
+
+        isMenuActive = true;
+        BuyMenu.SetActive(true);
+    }
+
+    /// <summary>
+    /// Every tile adds listeners to the same buy buttons, so one click could run this on each tile
+    /// that registered it.
+    /// </summary>
+    private void OnBuyFiftyClicked()
+    {
+        // Cost of 50 is checked here and then charged through SpendMoney; both values must change
+        // together.
+        if(LevelManager.main.Money >= 50)
+        {
+            LevelManager.main.SpendMoney(50);
+            TurretType = 0;
+            GameObject towerTab = BuildingManager.Main.GetTower(0);
+            tower = Instantiate(towerTab, transform.position, Quaternion.identity);
+            BuyMenu.SetActive(false);
+            isMenuActive = false;
+            
+        }
+        else
+        {
+            BuyMenu.SetActive(false);
+            isMenuActive = false;
+        }
+    }
+
+    private void OnBuySniperClicked()
+    {
+        // Sniper costs 200 and uses prefab index 1; keep this in line with BuildingManager's
+        // prefab order.
+        if (LevelManager.main.Money >= 200)
+        {
+            LevelManager.main.SpendMoney(200);
+            TurretType = 1;
+            GameObject towerTab = BuildingManager.Main.GetTower(1);
+            tower = Instantiate(towerTab, transform.position, Quaternion.identity);
+            BuyMenu.SetActive(false);
+            isMenuActive = false;
+
+        }
+        else
+        {
+            BuyMenu.SetActive(false);
+            isMenuActive = false;
+        }
+    }
+
+
+}
