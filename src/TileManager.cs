@@ -26,6 +26,8 @@ public class TileManager : MonoBehaviour
     /// tile are ignored.
     /// </summary>
     private static bool isMenuActive = false;
+    // The tile whose click opened the shared buy menu; only it acts on the buy buttons.
+    private static TileManager menuTile;
 
     private void Start()
     {
@@ -72,15 +74,20 @@ public class TileManager : MonoBehaviour
         }
 
         isMenuActive = true;
+        menuTile = this;
         BuyMenu.SetActive(true);
     }
 
     /// <summary>
-    /// Every tile adds listeners to the same buy buttons, so one click could run this on each tile
-    /// that registered it.
+    /// Every tile adds listeners to the same buy buttons, so one click runs this on each tile; all
+    /// but the tile that opened the menu return at once.
     /// </summary>
     private void OnBuyFiftyClicked()
     {
+        if(menuTile != this)
+        {
+            return;
+        }
         // Cost of 50 is checked here and then charged through SpendMoney; both values must change
         // together.
         if(LevelManager.main.Money >= 50)
@@ -102,6 +109,10 @@ public class TileManager : MonoBehaviour
 
     private void OnBuySniperClicked()
     {
+        if(menuTile != this)
+        {
+            return;
+        }
         // Sniper costs 200 and uses prefab index 1; keep this in line with BuildingManager's
         // prefab order.
         if (LevelManager.main.Money >= 200)
