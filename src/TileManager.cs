@@ -69,7 +69,7 @@ public class TileManager : MonoBehaviour
        // turret type instead.
        if(tower != null)
         {
-            UpgradeScript.main.UpgradeMenu(TurretType);
+            UpgradeScript.main.UpgradeMenu(TurretType, tower);
             return;
         }
 

@@ -95,6 +95,14 @@ public class TurretScript : MonoBehaviour
         rotation.rotation = Quaternion.RotateTowards(rotation.rotation, rotation1, rotationSpeed * Time.deltaTime);
     }
 
+    /// <summary>
+    /// Halves the seconds between shots, so the turret fires twice as often.
+    /// </summary>
+    public void Upgrade()
+    {
+        bps = bps / 2f;
+    }
+
     private bool CheckTargetInRange()
     {
         return Vector2.Distance(target.position, transform.position) <= range;

@@ -13,6 +13,7 @@ public class UpgradeScript : MonoBehaviour
     [SerializeField] public GameObject sniper;
 
     private int turretType;
+    private GameObject turret;
     private bool isMenuActive = false;
     public static UpgradeScript main;
 
@@ -34,19 +35,23 @@ public class UpgradeScript : MonoBehaviour
     /// <summary>
     /// Any type other than 0 shows the sniper panel.
     /// </summary>
-    public void UpgradeMenu(int TurretType)
+    public void UpgradeMenu(int TurretType, GameObject Turret)
     {
         turretType = TurretType;
+        turret = Turret;
+        // The cost is the turret's own price, as TileManager charges it.
         if(turretType == 0)
         {
             fifty.SetActive(true);
+            sniper.SetActive(false);
+            Cost.SetText("$50", true);
         }
         else
         {
             sniper.SetActive(true);
+            fifty.SetActive(false);
+            Cost.SetText("$200", true);
         }
-        // Opening for another type does not hide a panel left visible earlier, since only Cancel
-        // hides both.
         isMenuActive = true;
         UpMenu.SetActive(true);
     }
@@ -59,16 +64,26 @@ public class UpgradeScript : MonoBehaviour
         UpMenu.SetActive(false);
     }
 
+    /// <summary>
+    /// A paid upgrade makes the turret fire twice as often; paid or not, the menu closes.
+    /// </summary>
     public void OnUpgradeClicked()
     {
         if(turretType == 0)
         {
-            
+            if(LevelManager.main.SpendMoney(50))
+            {
+                turret.GetComponent<TurretScript>().Upgrade();
+            }
         }
         else
         {
-            
+            if(LevelManager.main.SpendMoney(200))
+            {
+                turret.GetComponent<TurretScript>().Upgrade();
+            }
         }
+        OnCancelClicked();
     }
 
 

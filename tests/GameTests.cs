@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -107,17 +108,36 @@ public class GameTests
         Assert.Equal("$" + (50 + 10 * kills), Program.MoneyLabel.text);
     }
 
+    // bps holds the seconds between shots.
+    static float SecondsBetweenShots(string turret) => (float)typeof(TurretScript).GetField("bps", BindingFlags.NonPublic | BindingFlags.Instance)
+        .GetValue(Array.Find(UnityEngine.Object.FindObjectsOfType<TurretScript>(), t => t.gameObject.name == turret));
+
     [Fact]
-    public void BuiltTileOpensTheUpgradeMenuWithItsTypesPanel()
+    public void BuiltTileOpensItsTypesUpgradeAndAPaidUpgradeDoublesTheFireRate()
     {
         Program.Build();
+        LevelManager.main.InceaseMoney(200);
+        Program.Do("click 1");
+        Program.Do("sniper");
         Program.Do("click 0");
         Program.Do("buy");
+        Program.Do("click 1");
+        Assert.True(Program.SniperPanel.activeSelf);
+        Assert.Equal("$200", Program.CostLabel.text);
         Program.Do("click 0");
         Assert.True(Program.UpMenu.activeSelf);
         Assert.True(Program.FiftyPanel.activeSelf);
         Assert.False(Program.SniperPanel.activeSelf);
-        Program.Do("close");
+        Assert.Equal("$50", Program.CostLabel.text);
+
+        Program.Do("upgrade");
+        Assert.Equal("$0", Program.MoneyLabel.text);
+        Assert.Equal(0.5f, SecondsBetweenShots("Fifty"));
+        Assert.False(Program.UpMenu.activeSelf);
+        Program.Do("click 0");
+        Program.Do("upgrade");
+        Assert.Equal("$0", Program.MoneyLabel.text);
+        Assert.Equal(0.5f, SecondsBetweenShots("Fifty"));
         Assert.False(Program.UpMenu.activeSelf);
     }
 }
