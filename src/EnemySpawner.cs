@@ -115,17 +115,17 @@ public class EnemySpawner : MonoBehaviour
 
     private void SpawnEnemy()
     {
-        GameObject enemy = Instantiate(enemyPrefabs[0], LevelManager.main.startPoint.position, Quaternion.identity);
+        Instantiate(enemyPrefabs[0], LevelManager.main.startPoint.position, Quaternion.identity);
     }
 
     private void SpawnSpeedEnemy()
     {
-        GameObject enemy = Instantiate(enemyPrefabs[1], LevelManager.main.startPoint.position, Quaternion.identity);
+        Instantiate(enemyPrefabs[1], LevelManager.main.startPoint.position, Quaternion.identity);
     }
 
     private void SpawnHeavyEnemy()
     {
-        GameObject enemy = Instantiate(enemyPrefabs[2], LevelManager.main.startPoint.position, Quaternion.identity);
+        Instantiate(enemyPrefabs[2], LevelManager.main.startPoint.position, Quaternion.identity);
     }
 
     private int EnemiesPerWave(int enemy)

@@ -75,7 +75,7 @@ public class TurretScript : MonoBehaviour
     {
         // A zero-distance circle cast works as an overlap test of radius range. hits[0] is simply
         // the first result, not the closest enemy or the one furthest along the path.
-        RaycastHit2D[] hits = Physics2D.CircleCastAll(transform.position, range, (Vector2)transform.position, 0f, enemyMask);
+        RaycastHit2D[] hits = Physics2D.CircleCastAll(transform.position, range, transform.position, 0f, enemyMask);
 
         if(hits.Length > 0)
         {
