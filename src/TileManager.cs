@@ -94,8 +94,8 @@ public class TileManager : MonoBehaviour
         {
             LevelManager.main.SpendMoney(50);
             TurretType = 0;
-            GameObject towerTab = BuildingManager.Main.GetTower(0);
-            tower = Instantiate(towerTab, transform.position, Quaternion.identity);
+            GameObject towerPrefab = BuildingManager.Main.GetTower(0);
+            tower = Instantiate(towerPrefab, transform.position, Quaternion.identity);
             BuyMenu.SetActive(false);
             isMenuActive = false;
             
@@ -119,8 +119,8 @@ public class TileManager : MonoBehaviour
         {
             LevelManager.main.SpendMoney(200);
             TurretType = 1;
-            GameObject towerTab = BuildingManager.Main.GetTower(1);
-            tower = Instantiate(towerTab, transform.position, Quaternion.identity);
+            GameObject towerPrefab = BuildingManager.Main.GetTower(1);
+            tower = Instantiate(towerPrefab, transform.position, Quaternion.identity);
             BuyMenu.SetActive(false);
             isMenuActive = false;
 

@@ -88,11 +88,11 @@ public class TurretScript : MonoBehaviour
         // Same -90 offset as the bullet, so the turret head's up axis faces the enemy.
         float angle = Mathf.Atan2(target.position.y - transform.position.y, target.position.x - transform.position.x) * Mathf.Rad2Deg - 90f;
 
-        Quaternion rotation1 = Quaternion.Euler(new Vector3(0, 0, angle));
+        Quaternion targetRotation = Quaternion.Euler(new Vector3(0, 0, angle));
 
         // Turns at most rotationSpeed degrees per second, but firing does not wait for the turret
         // to be facing the target.
-        rotation.rotation = Quaternion.RotateTowards(rotation.rotation, rotation1, rotationSpeed * Time.deltaTime);
+        rotation.rotation = Quaternion.RotateTowards(rotation.rotation, targetRotation, rotationSpeed * Time.deltaTime);
     }
 
     /// <summary>
